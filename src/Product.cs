@@ -24,7 +24,7 @@ namespace UploadDAL
                 UploadModel.Product pro = new UploadModel.Product();
                 pro.Product_id = Convert.ToInt32(sdr["Product_id"].ToString());
                 pro.Product_name = sdr["Product_name"].ToString();
-                pro.ProductDesc = sdr["ProductDesc"].ToString();
+                pro.ProductDesc = sdr["Product_desc"].ToString();
                 pro.Product_pic = sdr["Product_pic"].ToString();
                 pro.Category_no = sdr["Category_no"].ToString();
                 pro.Supplier_id = sdr["Supplier_id"].ToString();
@@ -157,7 +157,7 @@ namespace UploadDAL
             StringBuilder sbuild = new StringBuilder();
             sbuild.Append("update Product set ");
             sbuild.Append("Product_name=@Product_name");
-            sbuild.Append(",ProductDesc=@ProductDesc");
+            sbuild.Append(",Product_desc=@ProductDesc");
             sbuild.Append(",Product_pic=@Product_pic");
             sbuild.Append(",Category_no=@Category_no");
             sbuild.Append(",Supplier_id=@Supplier_id");
