@@ -235,35 +235,23 @@ namespace SqlServerStub
             MemoryStream msg = new MemoryStream();
             byte[] header = new byte[8];
             type = 0;
-            do
-            {
-                if (!ReadFully(stream, header, 8))
-                {
-                    return null;
-                }
-                type = header[0];
-                byte[] body = new byte[(header[2] << 8 | header[3]) - 8];
-                if (!ReadFully(stream, body, body.Length))
-                {
-                    return null;
-                }
-                msg.Write(body);
-            }
-            while ((header[1] & 0x01) == 0);
-            return msg.ToArray();
-        }
-
-        private static bool ReadFully(NetworkStream stream, byte[] buffer, int count)
-        {
             try
             {
-                stream.ReadExactly(buffer, 0, count);
-                return true;
+                do
+                {
+                    stream.ReadExactly(header);
+                    type = header[0];
+                    byte[] body = new byte[(header[2] << 8 | header[3]) - 8];
+                    stream.ReadExactly(body);
+                    msg.Write(body);
+                }
+                while ((header[1] & 0x01) == 0);
             }
-            catch (Exception)
+            catch (IOException)
             {
-                return false;
+                return null;
             }
+            return msg.ToArray();
         }
 
         /// <summary>
