@@ -5,6 +5,7 @@ namespace UploadDAL
 {
     public class Sqlconnction
     {
+        [System.ThreadStatic]
         private static SqlConnection con = null;
         private static string connection = ConfigurationManager.AppSettings["connection"];
 

@@ -1,4 +1,7 @@
 using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Threading;
 using Xunit;
 
 namespace UploadTests
@@ -63,6 +66,18 @@ namespace UploadTests
             Scalar("insert into Product(Product_name) values(@p)", "bare");
             UploadModel.Product pro = Assert.Single(dal.selectProduct(IdOf("bare")));
             Assert.Equal(("bare", "", 0m, 0, 0), (pro.Product_name, pro.ProductDesc, pro.Price, pro.Real_quantity, pro.Delete_flag));
+        }
+
+        [Fact]
+        public void EachThreadOpensItsOwnConnection()
+        {
+            SqlConnection mine = UploadDAL.Sqlconnction.connction();
+            Thread other = new Thread(() => UploadDAL.Sqlconnction.connction());
+            other.Start();
+            other.Join();
+            UploadDAL.Sqlconnction.conOpen();
+            Assert.Equal(ConnectionState.Open, mine.State);
+            UploadDAL.Sqlconnction.conClose();
         }
     }
 }
