@@ -18,40 +18,46 @@ namespace UploadDAL
             sbulid.Append("select * from Product where Product_id=" + Product_id);
             SqlCommand com = new SqlCommand(sbulid.ToString(), Sqlconnction.connction());
             Sqlconnction.conOpen();
-            SqlDataReader sdr = com.ExecuteReader();
-            while (sdr.Read())
+            try
             {
-                UploadModel.Product pro = new UploadModel.Product();
-                pro.Product_id = Convert.ToInt32(sdr["Product_id"].ToString());
-                pro.Product_name = sdr["Product_name"].ToString();
-                pro.ProductDesc = sdr["Product_desc"].ToString();
-                pro.Product_pic = sdr["Product_pic"].ToString();
-                pro.Category_no = sdr["Category_no"].ToString();
-                pro.Supplier_id = sdr["Supplier_id"].ToString();
-                if (sdr["Delete_flag"]!= null&& sdr["Delete_flag"].ToString()!="")
+                SqlDataReader sdr = com.ExecuteReader();
+                while (sdr.Read())
                 {
-                    pro.Delete_flag = Convert.ToInt32(sdr["Delete_flag"].ToString());
+                    UploadModel.Product pro = new UploadModel.Product();
+                    pro.Product_id = Convert.ToInt32(sdr["Product_id"].ToString());
+                    pro.Product_name = sdr["Product_name"].ToString();
+                    pro.ProductDesc = sdr["Product_desc"].ToString();
+                    pro.Product_pic = sdr["Product_pic"].ToString();
+                    pro.Category_no = sdr["Category_no"].ToString();
+                    pro.Supplier_id = sdr["Supplier_id"].ToString();
+                    if (sdr["Delete_flag"]!= null&& sdr["Delete_flag"].ToString()!="")
+                    {
+                        pro.Delete_flag = Convert.ToInt32(sdr["Delete_flag"].ToString());
+                    }
+                    if (sdr["Price"]!= null && sdr["Price"].ToString()!="")
+                    {
+                        pro.Price = Convert.ToDecimal(sdr["Price"].ToString());
+                    }
+                    if(sdr["Real_quantity"]!= null && sdr["Real_quantity"].ToString()!="")
+                    {
+                        pro.Real_quantity = Convert.ToInt32(sdr["Real_quantity"].ToString());
+                    }
+                    if(sdr["Release_flag"]!= null && sdr["Release_flag"].ToString()!="")
+                    {
+                        pro.Release_flag = Convert.ToInt32(sdr["Release_flag"].ToString());
+                    }
+                    if(sdr["Upload_flag"]!= null && sdr["Upload_flag"].ToString()!="")
+                    {
+                        pro.Upload_flag = Convert.ToInt32(sdr["Upload_flag"].ToString());
+                    }
+                    productList.Add(pro);
                 }
-                if (sdr["Price"]!= null && sdr["Price"].ToString()!="")
-                {
-                    pro.Price = Convert.ToDecimal(sdr["Price"].ToString());
-                }
-                if(sdr["Real_quantity"]!= null && sdr["Real_quantity"].ToString()!="")
-                {
-                    pro.Real_quantity = Convert.ToInt32(sdr["Real_quantity"].ToString());
-                }
-                if(sdr["Release_flag"]!= null && sdr["Release_flag"].ToString()!="")
-                {
-                    pro.Release_flag = Convert.ToInt32(sdr["Release_flag"].ToString());
-                }
-                if(sdr["Upload_flag"]!= null && sdr["Upload_flag"].ToString()!="")
-                {
-                    pro.Upload_flag = Convert.ToInt32(sdr["Upload_flag"].ToString());
-                }
-                productList.Add(pro);
+                sdr.Dispose();
             }
-            sdr.Dispose();
-            Sqlconnction.conClose();
+            finally
+            {
+                Sqlconnction.conClose();
+            }
             return productList;
         }
 
@@ -63,40 +69,46 @@ namespace UploadDAL
             sbulid.Append(where);
             SqlCommand com = new SqlCommand(sbulid.ToString(), Sqlconnction.connction());
             Sqlconnction.conOpen();
-            SqlDataReader sdr = com.ExecuteReader();
-            while (sdr.Read())
+            try
             {
-                UploadModel.Product pro = new UploadModel.Product();
-                pro.Product_id = Convert.ToInt32(sdr["Product_id"].ToString());
-                pro.Product_name = sdr["Product_name"].ToString();
-                pro.ProductDesc = sdr["Product_desc"].ToString();
-                pro.Product_pic = sdr["Product_pic"].ToString();
-                pro.Category_no = sdr["Category_no"].ToString();
-                pro.Supplier_id = sdr["Supplier_id"].ToString();
-                if (sdr["Delete_flag"] != null && sdr["Delete_flag"].ToString() != "")
+                SqlDataReader sdr = com.ExecuteReader();
+                while (sdr.Read())
                 {
-                    pro.Delete_flag = Convert.ToInt32(sdr["Delete_flag"].ToString());
+                    UploadModel.Product pro = new UploadModel.Product();
+                    pro.Product_id = Convert.ToInt32(sdr["Product_id"].ToString());
+                    pro.Product_name = sdr["Product_name"].ToString();
+                    pro.ProductDesc = sdr["Product_desc"].ToString();
+                    pro.Product_pic = sdr["Product_pic"].ToString();
+                    pro.Category_no = sdr["Category_no"].ToString();
+                    pro.Supplier_id = sdr["Supplier_id"].ToString();
+                    if (sdr["Delete_flag"] != null && sdr["Delete_flag"].ToString() != "")
+                    {
+                        pro.Delete_flag = Convert.ToInt32(sdr["Delete_flag"].ToString());
+                    }
+                    if (sdr["Price"] != null && sdr["Price"].ToString() != "")
+                    {
+                        pro.Price = Convert.ToDecimal(sdr["Price"].ToString());
+                    }
+                    if (sdr["Real_quantity"] != null && sdr["Real_quantity"].ToString() != "")
+                    {
+                        pro.Real_quantity = Convert.ToInt32(sdr["Real_quantity"].ToString());
+                    }
+                    if (sdr["Release_flag"] != null && sdr["Release_flag"].ToString() != "")
+                    {
+                        pro.Release_flag = Convert.ToInt32(sdr["Release_flag"].ToString());
+                    }
+                    if (sdr["Upload_flag"] != null && sdr["Upload_flag"].ToString() != "")
+                    {
+                        pro.Upload_flag = Convert.ToInt32(sdr["Upload_flag"].ToString());
+                    }
+                    productList.Add(pro);
                 }
-                if (sdr["Price"] != null && sdr["Price"].ToString() != "")
-                {
-                    pro.Price = Convert.ToDecimal(sdr["Price"].ToString());
-                }
-                if (sdr["Real_quantity"] != null && sdr["Real_quantity"].ToString() != "")
-                {
-                    pro.Real_quantity = Convert.ToInt32(sdr["Real_quantity"].ToString());
-                }
-                if (sdr["Release_flag"] != null && sdr["Release_flag"].ToString() != "")
-                {
-                    pro.Release_flag = Convert.ToInt32(sdr["Release_flag"].ToString());
-                }
-                if (sdr["Upload_flag"] != null && sdr["Upload_flag"].ToString() != "")
-                {
-                    pro.Upload_flag = Convert.ToInt32(sdr["Upload_flag"].ToString());
-                }
-                productList.Add(pro);
+                sdr.Dispose();
             }
-            sdr.Dispose();
-            Sqlconnction.conClose();
+            finally
+            {
+                Sqlconnction.conClose();
+            }
             return productList;
         }
 
@@ -141,8 +153,14 @@ namespace UploadDAL
             com.Parameters.AddWithValue("@Category_no", product.Category_no ?? "");
             com.Parameters.AddWithValue("@Supplier_id", product.Supplier_id ?? "");
             Sqlconnction.conOpen();
-            flag = com.ExecuteNonQuery();
-            Sqlconnction.conClose();
+            try
+            {
+                flag = com.ExecuteNonQuery();
+            }
+            finally
+            {
+                Sqlconnction.conClose();
+            }
             return flag;
         }
 
@@ -175,8 +193,14 @@ namespace UploadDAL
             com.Parameters.AddWithValue("@Category_no", product.Category_no ?? "");
             com.Parameters.AddWithValue("@Supplier_id", product.Supplier_id ?? "");
             Sqlconnction.conOpen();
-            flag = com.ExecuteNonQuery();
-            Sqlconnction.conClose();
+            try
+            {
+                flag = com.ExecuteNonQuery();
+            }
+            finally
+            {
+                Sqlconnction.conClose();
+            }
             return flag;
         }
     }

@@ -19,16 +19,22 @@ namespace UploadDAL
             sbulid.Append("select * from ProductDescPic where Product_id=" + Product_Id);
             SqlCommand com = new SqlCommand(sbulid.ToString(),Sqlconnction.connction());
             Sqlconnction.conOpen();
-            SqlDataReader sdr = com.ExecuteReader();
-            while (sdr.Read())
+            try
             {
-                UploadModel.ProductDescPic productdescpic = new UploadModel.ProductDescPic();
-                productdescpic.Product_Id = Convert.ToInt32(sdr["Product_Id"].ToString());
-                productdescpic.DescPict = sdr["DescPict"].ToString();
-                list.Add(productdescpic);
+                SqlDataReader sdr = com.ExecuteReader();
+                while (sdr.Read())
+                {
+                    UploadModel.ProductDescPic productdescpic = new UploadModel.ProductDescPic();
+                    productdescpic.Product_Id = Convert.ToInt32(sdr["Product_Id"].ToString());
+                    productdescpic.DescPict = sdr["DescPict"].ToString();
+                    list.Add(productdescpic);
+                }
+                sdr.Dispose();
             }
-            sdr.Dispose();
-            Sqlconnction.conClose();
+            finally
+            {
+                Sqlconnction.conClose();
+            }
             return list;
         }
         /// <summary>
@@ -43,8 +49,14 @@ namespace UploadDAL
             SqlCommand com = new SqlCommand(sbulid.ToString(),Sqlconnction.connction());
             com.Parameters.AddWithValue("@DescPict", pro.DescPict ?? "");
             Sqlconnction.conOpen();
-            i = com.ExecuteNonQuery();
-            Sqlconnction.conClose();
+            try
+            {
+                i = com.ExecuteNonQuery();
+            }
+            finally
+            {
+                Sqlconnction.conClose();
+            }
             return i;
         }
     }

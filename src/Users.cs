@@ -19,18 +19,24 @@ namespace UploadDAL
             sbuild.Append("select * from Users where User_ID=" + user_id);
             SqlCommand com = new SqlCommand(sbuild.ToString(),Sqlconnction.connction());
             Sqlconnction.conOpen();
-            SqlDataReader sdr = com.ExecuteReader();
-            while (sdr.Read())
+            try
             {
-                UploadModel.Users users = new UploadModel.Users();
-                users.User_ID = Convert.ToInt32(sdr["User_ID"].ToString());
-                users.User_Name = sdr["User_Name"].ToString();
-                users.User_Pwd = sdr["User_Pwd"].ToString();
-                users.User_Desc_Pic = sdr["User_Desc_Pic"].ToString();
-                userList.Add(users);
+                SqlDataReader sdr = com.ExecuteReader();
+                while (sdr.Read())
+                {
+                    UploadModel.Users users = new UploadModel.Users();
+                    users.User_ID = Convert.ToInt32(sdr["User_ID"].ToString());
+                    users.User_Name = sdr["User_Name"].ToString();
+                    users.User_Pwd = sdr["User_Pwd"].ToString();
+                    users.User_Desc_Pic = sdr["User_Desc_Pic"].ToString();
+                    userList.Add(users);
+                }
+                sdr.Dispose();
             }
-            sdr.Dispose();
-            Sqlconnction.conClose();
+            finally
+            {
+                Sqlconnction.conClose();
+            }
             return userList;
         }
 
@@ -51,14 +57,20 @@ namespace UploadDAL
             com.Parameters.AddWithValue("@User_Pwd", pwd ?? "");
             com.Parameters.AddWithValue("@User_ID", uid ?? "");
             Sqlconnction.conOpen();
-            SqlDataReader sdr = com.ExecuteReader();
-            if (sdr.Read())
+            try
             {
-                str[0] = sdr["User_ID"].ToString();
-                str[1] = sdr["User_Desc_Pic"].ToString();
+                SqlDataReader sdr = com.ExecuteReader();
+                if (sdr.Read())
+                {
+                    str[0] = sdr["User_ID"].ToString();
+                    str[1] = sdr["User_Desc_Pic"].ToString();
+                }
+                sdr.Dispose();
             }
-            sdr.Dispose();
-            Sqlconnction.conClose();
+            finally
+            {
+                Sqlconnction.conClose();
+            }
             return str;
         }
         /// <summary>
@@ -75,8 +87,14 @@ namespace UploadDAL
             com.Parameters.AddWithValue("@User_Pwd", users.User_Pwd ?? "");
             com.Parameters.AddWithValue("@User_Desc_Pic", users.User_Desc_Pic ?? "");
             Sqlconnction.conOpen();
-            i = com.ExecuteNonQuery();
-            Sqlconnction.conClose();
+            try
+            {
+                i = com.ExecuteNonQuery();
+            }
+            finally
+            {
+                Sqlconnction.conClose();
+            }
             return i;
         }
     }

@@ -69,6 +69,17 @@ namespace UploadTests
         }
 
         [Fact]
+        public void FailedSelectOrUpdateClosesTheConnection()
+        {
+            Assert.ThrowsAny<SqlException>(() => dal.selectProduct("No_such_column=1"));
+            UploadDAL.Sqlconnction.conOpen();
+            UploadDAL.Sqlconnction.conClose();
+            Assert.ThrowsAny<SqlException>(() => dal.updateProduct(NewProduct("none", "c-none"), "No_such_column=1"));
+            UploadDAL.Sqlconnction.conOpen();
+            UploadDAL.Sqlconnction.conClose();
+        }
+
+        [Fact]
         public void EachThreadOpensItsOwnConnection()
         {
             SqlConnection mine = UploadDAL.Sqlconnction.connction();
