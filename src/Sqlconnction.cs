@@ -13,7 +13,7 @@ namespace UploadDAL
         {
             if (connection != null && connection != "")
             {
-                con = new SqlConnection(connection.ToString());
+                con = new SqlConnection(connection);
             }
             return con;
         }
