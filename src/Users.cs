@@ -49,7 +49,6 @@ namespace UploadDAL
         public string[] selectUserOfPwd(string uid,string username, string pwd)
         {
             string[] str = new string[2];
-            int i = 0;
             StringBuilder sbulid = new StringBuilder();
             sbulid.Append("select * from Users where User_Name=@User_Name and User_Pwd=@User_Pwd and User_ID=@User_ID");
             SqlCommand com = new SqlCommand(sbulid.ToString(),Sqlconnction.connction());
