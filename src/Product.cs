@@ -14,9 +14,9 @@ namespace UploadDAL
         public List<UploadModel.Product> selectProduct(int Product_id)
         {
             List<UploadModel.Product> productList = new List<UploadModel.Product>();
-            StringBuilder sbulid = new StringBuilder();
-            sbulid.Append("select * from Product where Product_id=" + Product_id);
-            SqlCommand com = new SqlCommand(sbulid.ToString(), Sqlconnction.connction());
+            StringBuilder sbuild = new StringBuilder();
+            sbuild.Append("select * from Product where Product_id=" + Product_id);
+            SqlCommand com = new SqlCommand(sbuild.ToString(), Sqlconnction.connction());
             Sqlconnction.conOpen();
             try
             {
@@ -64,10 +64,10 @@ namespace UploadDAL
         public List<UploadModel.Product> selectProduct(string where)
         {
             List<UploadModel.Product> productList = new List<UploadModel.Product>();
-            StringBuilder sbulid = new StringBuilder();
-            sbulid.Append("select * from Product where ");
-            sbulid.Append(where);
-            SqlCommand com = new SqlCommand(sbulid.ToString(), Sqlconnction.connction());
+            StringBuilder sbuild = new StringBuilder();
+            sbuild.Append("select * from Product where ");
+            sbuild.Append(where);
+            SqlCommand com = new SqlCommand(sbuild.ToString(), Sqlconnction.connction());
             Sqlconnction.conOpen();
             try
             {

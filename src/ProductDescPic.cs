@@ -14,10 +14,10 @@ namespace UploadDAL
         /// </summary>
         public List<UploadModel.ProductDescPic> selectProductDescPic(int Product_Id)
         {
-            StringBuilder sbulid = new StringBuilder();
+            StringBuilder sbuild = new StringBuilder();
             List<UploadModel.ProductDescPic> list = new List<UploadModel.ProductDescPic>();
-            sbulid.Append("select * from ProductDescPic where Product_id=" + Product_Id);
-            SqlCommand com = new SqlCommand(sbulid.ToString(),Sqlconnction.connction());
+            sbuild.Append("select * from ProductDescPic where Product_id=" + Product_Id);
+            SqlCommand com = new SqlCommand(sbuild.ToString(),Sqlconnction.connction());
             Sqlconnction.conOpen();
             try
             {
@@ -44,9 +44,9 @@ namespace UploadDAL
         public int insertProductDescPic(UploadModel.ProductDescPic pro)
         {
             int i = 0;
-            StringBuilder sbulid = new StringBuilder();
-            sbulid.Append("insert into ProductDescPic(Product_Id,DescPict)"+"values("+pro.Product_Id+",@DescPict)");
-            SqlCommand com = new SqlCommand(sbulid.ToString(),Sqlconnction.connction());
+            StringBuilder sbuild = new StringBuilder();
+            sbuild.Append("insert into ProductDescPic(Product_Id,DescPict)"+"values("+pro.Product_Id+",@DescPict)");
+            SqlCommand com = new SqlCommand(sbuild.ToString(),Sqlconnction.connction());
             com.Parameters.AddWithValue("@DescPict", pro.DescPict ?? "");
             Sqlconnction.conOpen();
             try

@@ -49,9 +49,9 @@ namespace UploadDAL
         public string[] selectUserOfPwd(string uid,string username, string pwd)
         {
             string[] str = new string[2];
-            StringBuilder sbulid = new StringBuilder();
-            sbulid.Append("select * from Users where User_Name=@User_Name and User_Pwd=@User_Pwd and User_ID=@User_ID");
-            SqlCommand com = new SqlCommand(sbulid.ToString(),Sqlconnction.connction());
+            StringBuilder sbuild = new StringBuilder();
+            sbuild.Append("select * from Users where User_Name=@User_Name and User_Pwd=@User_Pwd and User_ID=@User_ID");
+            SqlCommand com = new SqlCommand(sbuild.ToString(),Sqlconnction.connction());
             com.Parameters.AddWithValue("@User_Name", username ?? "");
             com.Parameters.AddWithValue("@User_Pwd", pwd ?? "");
             com.Parameters.AddWithValue("@User_ID", uid ?? "");
@@ -79,9 +79,9 @@ namespace UploadDAL
         public int AddUsers(UploadModel.Users users)
         {
             int i = 0;
-            StringBuilder sbulid = new StringBuilder();
-            sbulid.Append("insert into Users(User_Name,User_Pwd,User_Desc_Pic)" + "values(@User_Name,@User_Pwd,@User_Desc_Pic)");
-            SqlCommand com = new SqlCommand(sbulid.ToString(),Sqlconnction.connction());
+            StringBuilder sbuild = new StringBuilder();
+            sbuild.Append("insert into Users(User_Name,User_Pwd,User_Desc_Pic)" + "values(@User_Name,@User_Pwd,@User_Desc_Pic)");
+            SqlCommand com = new SqlCommand(sbuild.ToString(),Sqlconnction.connction());
             com.Parameters.AddWithValue("@User_Name", users.User_Name ?? "");
             com.Parameters.AddWithValue("@User_Pwd", users.User_Pwd ?? "");
             com.Parameters.AddWithValue("@User_Desc_Pic", users.User_Desc_Pic ?? "");
